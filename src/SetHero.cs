@@ -84,12 +84,12 @@ public class SetHero : MonoBehaviour
                      // The arrow is parented to the card so it follows the card as the panel
                      // layout changes.
                      GameManager.I_gameManager.JianTou.transform.SetParent(transform); // 将箭头设为自己的子集
-                     GameManager.I_gameManager.MoveJianTou();
                      GameManager.I_gameManager.whichSelected = this;
+                     GameManager.I_gameManager.MoveJianTou();
                 }
                 
-                GameManager.I_gameManager.MoveJianTou();
                 GameManager.I_gameManager.whichSelected = this;
+                GameManager.I_gameManager.MoveJianTou();
             }
             else   // 假如是敌方英雄的话
             {
@@ -100,12 +100,12 @@ public class SetHero : MonoBehaviour
 
                 if (GameManager.I_gameManager.thatSelected == null)
                 {
-                    GameManager.I_gameManager.MoveThatJianTou();
                     GameManager.I_gameManager.thatSelected = this;
+                    GameManager.I_gameManager.MoveThatJianTou();
                 }
 
-                GameManager.I_gameManager.MoveThatJianTou();
                 GameManager.I_gameManager.thatSelected = this;
+                GameManager.I_gameManager.MoveThatJianTou();
             }
         }
     }
