@@ -107,6 +107,12 @@ public class SetHero : MonoBehaviour
                 GameManager.I_gameManager.thatSelected = this;
                 GameManager.I_gameManager.MoveThatJianTou();
             }
+
+            // The click that completes a pair starts the battle.
+            if (GameManager.I_gameManager.whichSelected != null && GameManager.I_gameManager.thatSelected != null)
+            {
+                GameManager.I_gameManager.StartCoroutine(GameManager.I_gameManager.CompareHero());
+            }
         }
     }
 
