@@ -497,8 +497,8 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public bool RandleAHero()
     {
-        // The upper bound is exclusive, so the last name in Static.HeroName is never rolled.
-        int randleNum = Random.Range(0, Static.HeroName.Length - 1);
+        // The upper bound is exclusive, so every name in Static.HeroName can be rolled.
+        int randleNum = Random.Range(0, Static.HeroName.Length);
 
 
         if (isPeoPleDie[randleNum])
@@ -1177,7 +1177,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void MakeAEnemy()
     {
-        int randleNum = Random.Range(0, Static.HeroName.Length - 1);
+        int randleNum = Random.Range(0, Static.HeroName.Length);
         int jiangong = (yearnum - 184) / 8 + Random.Range(0, 2);
         int jiangwuqi = (yearnum - 184) / 8 + Random.Range(0, 2);
         int level = 0;

@@ -224,6 +224,14 @@ public class GameTests
         }
         Assert.Equal((10, 10, 100 + 2 * 3), (commander.jia, commander.wuqi, commander._num));
         Assert.DoesNotContain("级", commander.HeroEquip.text + commander.HeroWeapen.text);
+
+        // The table's last hero can be recruited too.
+        int last = Static.HeroName.Length - 1;
+        game.isPeoPleDie[last] = false;
+        for (int tries = 0; tries < 2000 && !game.RandleAHero(); tries++)
+        {
+        }
+        Assert.Equal(Static.HeroName[last], Cards(game.myheromon).Last().HeroName.text);
     }
 
     [Fact]
