@@ -398,8 +398,9 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                // The slot is freed so this hero can be recruited again later.
-                isPeoPleDie[thatSelected.WhichHero] = false;
+                // The slot is freed so this hero can be recruited again later, unless another card
+                // of the same hero stays on the field.
+                isPeoPleDie[thatSelected.WhichHero] = isOnField(thatSelected);
                 if (whichSelected._type == "WuJiang")
                 {
                     downShowText.text =
@@ -432,7 +433,7 @@ public class GameManager : MonoBehaviour
         }
         else  // 败北
         {
-            isPeoPleDie[whichSelected.WhichHero] = false;
+            isPeoPleDie[whichSelected.WhichHero] = isOnField(whichSelected);
 
             // EndPaneShow only acts when the lost hero is the player's own commander (index 405).
             EndPaneShow(whichSelected);
@@ -463,6 +464,25 @@ public class GameManager : MonoBehaviour
             DestoryHero(whichSelected); // destroy my hero
             myheromon.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, myheromon.sizeDelta.y - 170f);
         }
+    }
+
+    /// <summary>
+    /// Whether a card of the same hero as leaving, other than leaving, is in either panel.
+    /// </summary>
+    bool isOnField(SetHero leaving)
+    {
+        foreach (RectTransform mon in new[] { myheromon, thatheromon })
+        {
+            for (int i = 0; i < mon.childCount; i++)
+            {
+                SetHero setHero = mon.GetChild(i).GetComponent<SetHero>();
+                if (setHero != leaving && setHero.WhichHero == leaving.WhichHero)
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
     }
 
     /// <summary>

@@ -248,10 +248,12 @@ public class GameTests
             }
             int own = game.myheromon.childCount, enemies = game.thatheromon.childCount, enemyArmy = game.thatArmyNum, army = game.myArmyNum;
             SetHero enemy = Cards(game.thatheromon)[0];
+            enemy.WhichHero = Cards(game.myheromon).Last().WhichHero;  // a wave may draw a hero the player holds
             Do(tries % 2 == 0 ? new[] { "hero 0", "enemy 0" } : new[] { "enemy 0", "hero 0" });
             Assert.Equal(enemies - 1, game.thatheromon.childCount);
             Assert.Equal(enemyArmy - enemyArmy / enemies, game.thatArmyNum);
             Assert.True(game.myArmyNum < army);
+            Assert.True(game.isPeoPleDie[enemy.WhichHero]);
             if (enemy.transform.parent == game.myheromon)
             {
                 captured++;
@@ -296,8 +298,10 @@ public class GameTests
         }
         enemy = Cards(game.thatheromon)[0];
         enemy._num = 100000;
+        enemy.WhichHero = ordinary.WhichHero;  // a wave may draw a hero the player holds
         Do("hero 1", "enemy 0");
         Assert.Null(ordinary.transform.parent);
+        Assert.True(game.isPeoPleDie[ordinary.WhichHero]);
         Assert.Contains(ordinary.HeroName.text + " 被 " + enemy.HeroName.text, game.downShowText.text);
         Assert.False(game.endpanel.activeSelf);
         Assert.Equal(170f * game.myheromon.childCount, game.myheromon.sizeDelta.y);
