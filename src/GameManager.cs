@@ -342,21 +342,18 @@ public class GameManager : MonoBehaviour
     public void ChoseWin() //我的武将把敌将击败
     {
         audioSource.PlayOneShot(myaudio[1]);    
-        // Example: stats 80 vs 70 and armies 3000 vs 1500 give greater 10, aaa 5*1500/1500 = 5, so
-        // the win roll passes when 65 >= Random.Range(0,100), about 66%.
+        // Example: stats 80 vs 70 and armies 3000 vs 1500 give greater 10, armyGreater
+        // 5*1500/1500 = 5, so the win roll passes when 65 >= Random.Range(0,100), about 66%.
         int greater = whichSelected._num - thatSelected._num;
         // Divides by thatArmyNum, so this needs a non-zero enemy army; MakeEnemys sets it before
         // any enemy card exists.
-        int aaa =5*( myArmyNum - thatArmyNum )/thatArmyNum;
-        int temp =Random.Range(0, 100);
-        if(greater+ aaa+ 50  >=temp)  // win
+        int armyGreater =5*( myArmyNum - thatArmyNum )/thatArmyNum;
+        if(greater+ armyGreater+ 50  >=Random.Range(0, 100))  // win
         {
             // Each defeated enemy takes an equal share of the enemy army, e.g. 2000 troops over 4
             // cards removes 500.
             thatArmyNum -= (thatArmyNum/ thatheromon.childCount);
             thstArmyText.text = "敌军人数：" + thatArmyNum;
-
-            string downtextnumber = downShowText.text;
 
             // Half of all wins capture the enemy instead of driving them off.
             if (Random.Range(0, 2) == 1)
@@ -365,8 +362,8 @@ public class GameManager : MonoBehaviour
 
                 if (whichSelected._type == "WuJiang")
                 {
-                    downShowText.text =
-                          downtextnumber + "\n"
+                    downShowText.text +=
+                          "\n"
                      + whichSelected.HeroName.text +
                      wujiangString() +
                      thatSelected.HeroName.text +
@@ -374,8 +371,8 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    downShowText.text =
-                         downtextnumber + "\n" +
+                    downShowText.text +=
+                         "\n" +
                         whichSelected.HeroName.text +
                          moushiString() +
                          thatSelected.HeroName.text +
@@ -403,8 +400,8 @@ public class GameManager : MonoBehaviour
                 isPeoPleDie[thatSelected.WhichHero] = isOnField(thatSelected);
                 if (whichSelected._type == "WuJiang")
                 {
-                    downShowText.text =
-                          downtextnumber + "\n"
+                    downShowText.text +=
+                          "\n"
                     + whichSelected.HeroName.text +
                     wujiangString() +
                     thatSelected.HeroName.text +
@@ -413,8 +410,8 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    downShowText.text =
-                         downtextnumber + "\n" +
+                    downShowText.text +=
+                         "\n" +
                          whichSelected.HeroName.text +
                          moushiString() +
                           thatSelected.HeroName.text +
@@ -438,12 +435,10 @@ public class GameManager : MonoBehaviour
             // EndPaneShow only acts when the lost hero is the player's own commander (index 405).
             EndPaneShow(whichSelected);
 
-            string downtextnumber = downShowText.text;
-
             if (thatSelected._type == "WuJiang")
             {
-                downShowText.text =
-                   downtextnumber + "\n"
+                downShowText.text +=
+                   "\n"
                 + whichSelected.HeroName.text +
                 " 被 " +
                 thatSelected.HeroName.text +
@@ -452,8 +447,8 @@ public class GameManager : MonoBehaviour
             else
             {
             
-                downShowText.text =
-                    downtextnumber + "\n" +
+                downShowText.text +=
+                    "\n" +
                     whichSelected.HeroName.text +
                     " 被 "+
                     thatSelected.HeroName.text +
