@@ -612,46 +612,43 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void RandleHeros()
     {
-        int a = Random.Range(0, 100);
+        int chance = Random.Range(0, 100);
 
 
-        if (a < 50)
+        if (chance < 50)
         {
             if (!RandleAHero())
             {
-                string abc = downShowText.text;
-                downShowText.text = abc + "\n谁都没招募到";
+                downShowText.text += "\n谁都没招募到";
                 return;
             }
         }
-        else if (a < 90)
+        else if (chance < 90)
         {
-            bool ab = RandleAHero();
-            bool ba = RandleAHero();
+            bool firstRecruited = RandleAHero();
+            bool secondRecruited = RandleAHero();
 
-            if (!ab)
+            if (!firstRecruited)
             {
-                if (!ba)
+                if (!secondRecruited)
                 {
-                    string abc = downShowText.text;
-                    downShowText.text = abc + "\n谁都没招募到";
+                    downShowText.text += "\n谁都没招募到";
                     return;
                 }
             }
         }
         else
         {
-            bool ab = RandleAHero();
-            bool ba = RandleAHero();
-            bool ca = RandleAHero();
-            if (!ab)
+            bool firstRecruited = RandleAHero();
+            bool secondRecruited = RandleAHero();
+            bool thirdRecruited = RandleAHero();
+            if (!firstRecruited)
             {
-                if (!ba)
+                if (!secondRecruited)
                 {
-                    if (!ca)
+                    if (!thirdRecruited)
                     {
-                        string abc = downShowText.text;
-                        downShowText.text = abc + "\n谁都没招募到";
+                        downShowText.text += "\n谁都没招募到";
 
                     }
                 }
@@ -702,10 +699,8 @@ public class GameManager : MonoBehaviour
 
             yearnum++;
             year.text = "公元" + yearnum + "年";
-            string abc = downShowText.text;
-
-            downShowText.text =
-                abc + "\n" +
+            downShowText.text +=
+                "\n" +
                 "公元" + yearnum + "年：";
 
             // Each year adds one 82-unit line to the log; after the first few years the log is
@@ -854,20 +849,17 @@ public class GameManager : MonoBehaviour
         int addnum = Random.Range(500,1500) + (yearnum -180) * 135;
         myArmyNum += addnum;
         myArmyText.text = "我军人数： " + myArmyNum;
-        string abc = downShowText.text;
-
-        downShowText.text =
-            abc + "\n" +
+        downShowText.text +=
+            "\n" +
             "军队人数增加+ " + addnum + " 人";
     }
 
     public void KissArmy() // 减 兵
     {
         // Example: year 190 loses 200 to 299 troops per battle.
-        int addnum =  Random.Range(0, 100) + (yearnum - 180) * 20;
-        myArmyNum -= addnum;
+        int deadnum =  Random.Range(0, 100) + (yearnum - 180) * 20;
+        myArmyNum -= deadnum;
         myArmyText.text = "我军人数： " + myArmyNum;
-        string abc = downShowText.text;
 
         // Going below zero ends the run; under 800 only warns the player.
         if (myArmyNum < 0)
@@ -876,13 +868,13 @@ public class GameManager : MonoBehaviour
         }
         else if(myArmyNum< 800)
         {
-            downShowText.text =
-           abc + "\n" +"军队人数阵亡 " + addnum + " 人 剩余 " + myArmyNum + " 人  士兵数量不足，请尽快征兵！！！";
+            downShowText.text +=
+           "\n" +"军队人数阵亡 " + deadnum + " 人 剩余 " + myArmyNum + " 人  士兵数量不足，请尽快征兵！！！";
         }
         else
         {
-            downShowText.text =
-           abc + "\n" + "军队人数阵亡 " + addnum + " 人";
+            downShowText.text +=
+           "\n" + "军队人数阵亡 " + deadnum + " 人";
         }
 
         downShowText.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, downShowText.rectTransform.sizeDelta.y + 82f);
@@ -899,8 +891,7 @@ public class GameManager : MonoBehaviour
         {
             UpDateAHero(myheromon.GetChild(i).GetComponent<SetHero>());
         }
-        string abc = downShowText.text;
-        downShowText.text = abc + "\n我军将领装备提升了！";
+        downShowText.text += "\n我军将领装备提升了！";
     }
 
     /// <summary>
