@@ -546,60 +546,60 @@ public class GameManager : MonoBehaviour
             level += 9;
         }
 
-        var temp=MakeAHero(Static.HeroName[randleNum], isWULiBig(randleNum), wujiangnum(randleNum) + 3 * level, randleNum);
+        SetHero setHero=MakeAHero(Static.HeroName[randleNum], isWULiBig(randleNum), wujiangnum(randleNum) + 3 * level, randleNum);
 
         if (jiangong < 10)
         {
-            temp.jia = jiangong ;
-            if (temp._type=="WuJiang")
+            setHero.jia = jiangong ;
+            if (setHero._type=="WuJiang")
             {
 
-                temp.HeroEquip.text = "(" + temp.jia + "级盔甲）" ;
+                setHero.HeroEquip.text = "(" + setHero.jia + "级盔甲）" ;
             }
             else
             {
-                temp.HeroEquip.text = "(" + temp.jia+"级布袍）" ;
+                setHero.HeroEquip.text = "(" + setHero.jia+"级布袍）" ;
             }
         }
         else  //特别武将
         {
             // At 10 or more the gear becomes a named special item instead of a numbered level.
-            temp.jia = 10;
-            if (temp._type == "WuJiang")
+            setHero.jia = 10;
+            if (setHero._type == "WuJiang")
             {
-                temp.HeroEquip.text = "(" + wujiangjia() ;
+                setHero.HeroEquip.text = "(" + wujiangjia() ;
             }
             else
             {
-                temp.HeroEquip.text = "(" + moushijia() ;
+                setHero.HeroEquip.text = "(" + moushijia() ;
             }
         }
 
 
         if (jiangwuqi < 10)
         {
-            temp.wuqi = jiangwuqi;
+            setHero.wuqi = jiangwuqi;
 
-            if (temp._type == "WuJiang")
+            if (setHero._type == "WuJiang")
             {
-                temp.HeroWeapen.text = "(" + temp.wuqi + "级长枪）" ;
+                setHero.HeroWeapen.text = "(" + setHero.wuqi + "级长枪）" ;
             }
             else
             {
-                temp.HeroWeapen.text = "(" + temp.wuqi + "级羽扇）" ;
+                setHero.HeroWeapen.text = "(" + setHero.wuqi + "级羽扇）" ;
             }
         }
         else  // 特别武将
         {
-            temp.wuqi = 10;
+            setHero.wuqi = 10;
 
-            if (temp._type == "WuJiang")
+            if (setHero._type == "WuJiang")
             {
-                temp.HeroWeapen.text = "(" + wujiangwuqi() ;
+                setHero.HeroWeapen.text = "(" + wujiangwuqi() ;
             }
             else
             {
-                temp.HeroWeapen.text = "(" + moushiwuqi() ;
+                setHero.HeroWeapen.text = "(" + moushiwuqi() ;
             }
         }
 
@@ -1166,11 +1166,11 @@ public class GameManager : MonoBehaviour
         }
 
         // Wave size grows one hero per 8 years, plus 1 to 3.
-        int a = (yearnum - 184) / 8 + Random.Range(1, 4);
-        for (int i = 0; i < a; i++)
+        int enemynum = (yearnum - 184) / 8 + Random.Range(1, 4);
+        for (int i = 0; i < enemynum; i++)
         {
             // The enemy army is set inside the loop, so only the last roll remains.
-            thatArmyNum = a * 500 + (yearnum - 184) * Random.Range(0, 200);
+            thatArmyNum = enemynum * 500 + (yearnum - 184) * Random.Range(0, 200);
             thstArmyText.text = "敌军人数： " + thatArmyNum;
             MakeAEnemy();
             onEnemy.SetActive(false);
@@ -1204,59 +1204,59 @@ public class GameManager : MonoBehaviour
             level += 9;
         }
 
-        var temp = MakeAThatHero(Static.HeroName[randleNum], isWULiBig(randleNum), wujiangnum(randleNum) + 3 * level, randleNum);
+        SetHero setHero = MakeAThatHero(Static.HeroName[randleNum], isWULiBig(randleNum), wujiangnum(randleNum) + 3 * level, randleNum);
         isPeoPleDie[randleNum] = true;
         if (jiangong < 10)
         {
-            temp.jia = jiangong;
-            if (temp._type == "WuJiang")
+            setHero.jia = jiangong;
+            if (setHero._type == "WuJiang")
             {
 
-                temp.HeroEquip.text = "(" + temp.jia + "级盔甲）";
+                setHero.HeroEquip.text = "(" + setHero.jia + "级盔甲）";
             }
             else
             {
-                temp.HeroEquip.text = "(" + temp.jia + "级布袍）";
+                setHero.HeroEquip.text = "(" + setHero.jia + "级布袍）";
             }
         }
         else  //特别武将
         {
-            temp.jia = 10;
-            if (temp._type == "WuJiang")
+            setHero.jia = 10;
+            if (setHero._type == "WuJiang")
             {
-                temp.HeroEquip.text = "(" + wujiangjia();
+                setHero.HeroEquip.text = "(" + wujiangjia();
             }
             else
             {
-                temp.HeroEquip.text = "(" + moushijia();
+                setHero.HeroEquip.text = "(" + moushijia();
             }
         }
 
 
         if (jiangwuqi < 10)
         {
-            temp.wuqi = jiangwuqi;
+            setHero.wuqi = jiangwuqi;
 
-            if (temp._type == "WuJiang")
+            if (setHero._type == "WuJiang")
             {
-                temp.HeroWeapen.text = "(" + temp.wuqi + "级长枪）";
+                setHero.HeroWeapen.text = "(" + setHero.wuqi + "级长枪）";
             }
             else
             {
-                temp.HeroWeapen.text = "(" + temp.wuqi + "级羽扇）";
+                setHero.HeroWeapen.text = "(" + setHero.wuqi + "级羽扇）";
             }
         }
         else  // 特别武将
         {
-            temp.wuqi = 10;
+            setHero.wuqi = 10;
 
-            if (temp._type == "WuJiang")
+            if (setHero._type == "WuJiang")
             {
-                temp.HeroWeapen.text = "(" + wujiangwuqi();
+                setHero.HeroWeapen.text = "(" + wujiangwuqi();
             }
             else
             {
-                temp.HeroWeapen.text = "(" + moushiwuqi();
+                setHero.HeroWeapen.text = "(" + moushiwuqi();
             }
         }
 
