@@ -1266,12 +1266,12 @@ public class GameManager : MonoBehaviour
     {
         Bgaudio.Stop();
         audioSource.PlayOneShot(myaudio[0]);
-        UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+        SceneManager.LoadScene(1);
     }
 
     public void BackToManu()
     {
-        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+        SceneManager.LoadScene(0);
     }
 
     public void EndPaneShow(SetHero setHero)

@@ -122,7 +122,7 @@ public class SetHero : MonoBehaviour
     /// </summary>
     public void UpDateAHero()
     {
-        int upnum = UnityEngine.Random.Range(0, 5);
+        int upnum = Random.Range(0, 5);
         if (upnum<2)  // 盔甲加
         {
             if (jia>9)
